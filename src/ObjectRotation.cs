@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class ObjectRotation : MonoBehaviour {
+
+	public float speed;
+	public bool x,y,z;
+
+
+	// Use this for initialization
+	void Start ()
+    {
+	
+        
+        // Objects named "Bullet" always spin at 500, overriding the Inspector speed.
+        if(gameObject.name == "Bullet")
+        {
+            speed = 500;
+        }
+	
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		if(x)
+        {
+		    transform.Rotate(speed * Time.deltaTime,0,0);
+		}
+		if(y)
+		{
+			// rotation.x and rotation.z are quaternion parts, so they are added as small extra
+			// Euler degrees too.
+			transform.Rotate(transform.rotation.x,speed * Time.deltaTime,transform.rotation.z);
+		}
+		if(z)
+		{
+			transform.Rotate(transform.rotation.x,transform.rotation.y,speed * Time.deltaTime);
+		}
+				
+	}
+}
