@@ -28,13 +28,11 @@ public class ObjectRotation : MonoBehaviour {
 		}
 		if(y)
 		{
-			// rotation.x and rotation.z are quaternion parts, so they are added as small extra
-			// Euler degrees too.
-			transform.Rotate(transform.rotation.x,speed * Time.deltaTime,transform.rotation.z);
+			transform.Rotate(0,speed * Time.deltaTime,0);
 		}
 		if(z)
 		{
-			transform.Rotate(transform.rotation.x,transform.rotation.y,speed * Time.deltaTime);
+			transform.Rotate(0,0,speed * Time.deltaTime);
 		}
 				
 	}

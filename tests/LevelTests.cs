@@ -315,5 +315,15 @@ public class LevelTests {
         bullet.x = true;
         Engine.Frame();
         Assert.Equal(62.5f, bullet.transform.eulerAngles.x, 3);
+
+        // Turned objects spinning about one axis are back in their pose after a whole turn.
+        level.marker.transform.eulerAngles = new Vector3(30, 0, 0);
+        ObjectRotation wheel = new GameObject("wheel").AddComponent<ObjectRotation>();
+        wheel.transform.eulerAngles = new Vector3(0, 90, 0);
+        wheel.speed = 90;
+        wheel.z = true;
+        Engine.Run(4);
+        Assert.Equal(30, level.marker.transform.eulerAngles.x, 3);
+        Assert.Equal(90, wheel.transform.eulerAngles.y, 3);
     }
 }
