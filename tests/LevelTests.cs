@@ -8,7 +8,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of the level, laid out by the example's Level, then the rules the jobs rest on.
+/// One test for each thing the level does, laid out by the example's Level, then the rules it
+/// rests on.
 /// </summary>
 public class LevelTests {
 
